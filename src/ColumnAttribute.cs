@@ -5,7 +5,7 @@ namespace Dapper.Contrib.Extensions
     /// <summary>
     /// The column name to use
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class)]
+    [AttributeUsage(AttributeTargets.Property)]
     public class ColumnAttribute : Attribute
     {
         /// <summary>
