@@ -1,0 +1,147 @@
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using Dapper.Contrib.Extensions;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    public class Row
+    {
+        [Column("user_name")]
+        public string Name { get; set; }
+
+        [Ignore]
+        public string Cache { get; set; }
+
+        [Ignore(IgnoreType.Insert)]
+        public int Id { get; set; }
+
+        [Description("a note")]
+        public string Note;
+    }
+
+    public class DerivedRow : Row
+    {
+    }
+
+    public class MyMemberInfoTests
+    {
+        [Fact]
+        public void ColumnOnAPropertyIsFoundThroughTheWrapper()
+        {
+            var named = new MyMemberInfo { PropertyInfo = typeof(Row).GetProperty("Name") };
+            var plain = new MyMemberInfo { PropertyInfo = typeof(Row).GetProperty("Cache") };
+
+            var column = Assert.IsType<ColumnAttribute>(Assert.Single(named.GetCustomAttributes(typeof(ColumnAttribute), true)));
+            Assert.Equal("user_name", column.Name);
+            Assert.True(named.IsDefined(typeof(ColumnAttribute), true));
+            Assert.Empty(plain.GetCustomAttributes(typeof(ColumnAttribute), true));
+            Assert.False(plain.IsDefined(typeof(ColumnAttribute), true));
+        }
+
+        [Theory]
+        [InlineData("Cache", IgnoreType.All)]
+        [InlineData("Id", IgnoreType.Insert)]
+        public void IgnoreMarkIsReadThroughTheWrapper(string property, IgnoreType expected)
+        {
+            var member = new MyMemberInfo { PropertyInfo = typeof(Row).GetProperty(property) };
+
+            var ignore = Assert.IsType<IgnoreAttribute>(Assert.Single(member.GetCustomAttributes(typeof(IgnoreAttribute), true)));
+            Assert.Equal(expected, ignore.Type);
+        }
+
+        [Theory]
+        // Setting, then the answer when asked with Select, Insert, Update, All and the combined SelectAndInsert.
+        [InlineData(IgnoreType.All, true, true, true, true, true)]
+        [InlineData(IgnoreType.Select, true, false, false, true, false)]
+        [InlineData(IgnoreType.Insert, false, true, false, true, false)]
+        [InlineData(IgnoreType.Update, false, false, true, true, false)]
+        [InlineData(IgnoreType.SelectAndInsert, true, true, false, true, false)]
+        [InlineData(IgnoreType.SelectAndUpdate, true, false, true, true, false)]
+        [InlineData(IgnoreType.InsertAndUpdate, false, true, true, true, false)]
+        public void GetIgnoreAnswersPerOperation(IgnoreType setting, bool select, bool insert, bool update, bool all, bool combined)
+        {
+            var member = new MyMemberInfo { IgnoreType = setting };
+
+            Assert.Equal(
+                new[] { select, insert, update, all, combined },
+                new[] { IgnoreType.Select, IgnoreType.Insert, IgnoreType.Update, IgnoreType.All, IgnoreType.SelectAndInsert }.Select(member.GetIgnore));
+        }
+
+        [Fact]
+        public void SetValueWritesThroughAPropertyOrAFieldAndNothingWhenEmpty()
+        {
+            var row = new Row();
+
+            new MyMemberInfo { PropertyInfo = typeof(Row).GetProperty("Name") }.SetValue(row, "Ada");
+            new MyMemberInfo { FieldInfo = typeof(Row).GetField("Note") }.SetValue(row, "first");
+            new MyMemberInfo().SetValue(row, "lost");
+
+            Assert.Equal("Ada", row.Name);
+            Assert.Equal("first", row.Note);
+            Assert.Null(row.Cache);
+        }
+
+        [Fact]
+        public void WrappedPropertyAnswersLikeTheProperty()
+        {
+            var member = new MyMemberInfo { PropertyInfo = typeof(DerivedRow).GetProperty("Name") };
+
+            Assert.Equal("Name", member.Name);
+            Assert.Equal(MemberTypes.Property, member.MemberType);
+            Assert.Equal(typeof(Row), member.DeclaringType);
+            Assert.Equal(typeof(DerivedRow), member.ReflectedType);
+            Assert.IsType<ColumnAttribute>(Assert.Single(member.GetCustomAttributes(true)));
+        }
+
+        [Fact]
+        public void WrappedFieldAnswersLikeTheField()
+        {
+            var member = new MyMemberInfo { FieldInfo = typeof(DerivedRow).GetField("Note") };
+
+            Assert.Equal("Note", member.Name);
+            Assert.Equal(MemberTypes.Field, member.MemberType);
+            Assert.Equal(typeof(Row), member.DeclaringType);
+            Assert.Equal(typeof(DerivedRow), member.ReflectedType);
+            Assert.IsType<DescriptionAttribute>(Assert.Single(member.GetCustomAttributes(true)));
+            Assert.Single(member.GetCustomAttributes(typeof(DescriptionAttribute), true));
+            Assert.True(member.IsDefined(typeof(DescriptionAttribute), true));
+        }
+
+        [Fact]
+        public void PropertyWinsWhenBothAreWrapped()
+        {
+            var member = new MyMemberInfo
+            {
+                PropertyInfo = typeof(Row).GetProperty("Name"),
+                FieldInfo = typeof(DerivedRow).GetField("Note"),
+            };
+            var row = new Row();
+
+            member.SetValue(row, "Ada");
+
+            Assert.Equal("Name", member.Name);
+            Assert.Equal(MemberTypes.Property, member.MemberType);
+            Assert.Equal(typeof(Row), member.ReflectedType);
+            Assert.True(member.IsDefined(typeof(ColumnAttribute), true));
+            Assert.False(member.IsDefined(typeof(DescriptionAttribute), true));
+            Assert.Equal("Ada", row.Name);
+            Assert.Null(row.Note);
+        }
+
+        [Fact]
+        public void EmptyWrapperAnswersNullAllAndFalse()
+        {
+            var member = new MyMemberInfo();
+
+            Assert.Null(member.Name);
+            Assert.Equal(MemberTypes.All, member.MemberType);
+            Assert.Null(member.DeclaringType);
+            Assert.Null(member.ReflectedType);
+            Assert.Null(member.GetCustomAttributes(true));
+            Assert.Null(member.GetCustomAttributes(typeof(ColumnAttribute), true));
+            Assert.False(member.IsDefined(typeof(ColumnAttribute), true));
+        }
+    }
+}
