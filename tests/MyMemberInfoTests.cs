@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
@@ -83,30 +84,22 @@ namespace BackEnd.Tests
             Assert.Null(row.Cache);
         }
 
-        [Fact]
-        public void WrappedPropertyAnswersLikeTheProperty()
+        [Theory]
+        [InlineData("Name", MemberTypes.Property, typeof(ColumnAttribute))]
+        [InlineData("Note", MemberTypes.Field, typeof(DescriptionAttribute))]
+        public void WrapperAnswersLikeTheWrappedMember(string name, MemberTypes memberType, Type attributeType)
         {
-            var member = new MyMemberInfo { PropertyInfo = typeof(DerivedRow).GetProperty("Name") };
+            var member = memberType == MemberTypes.Property
+                ? new MyMemberInfo { PropertyInfo = typeof(DerivedRow).GetProperty(name) }
+                : new MyMemberInfo { FieldInfo = typeof(DerivedRow).GetField(name) };
 
-            Assert.Equal("Name", member.Name);
-            Assert.Equal(MemberTypes.Property, member.MemberType);
+            Assert.Equal(name, member.Name);
+            Assert.Equal(memberType, member.MemberType);
             Assert.Equal(typeof(Row), member.DeclaringType);
             Assert.Equal(typeof(DerivedRow), member.ReflectedType);
-            Assert.IsType<ColumnAttribute>(Assert.Single(member.GetCustomAttributes(true)));
-        }
-
-        [Fact]
-        public void WrappedFieldAnswersLikeTheField()
-        {
-            var member = new MyMemberInfo { FieldInfo = typeof(DerivedRow).GetField("Note") };
-
-            Assert.Equal("Note", member.Name);
-            Assert.Equal(MemberTypes.Field, member.MemberType);
-            Assert.Equal(typeof(Row), member.DeclaringType);
-            Assert.Equal(typeof(DerivedRow), member.ReflectedType);
-            Assert.IsType<DescriptionAttribute>(Assert.Single(member.GetCustomAttributes(true)));
-            Assert.Single(member.GetCustomAttributes(typeof(DescriptionAttribute), true));
-            Assert.True(member.IsDefined(typeof(DescriptionAttribute), true));
+            Assert.IsType(attributeType, Assert.Single(member.GetCustomAttributes(true)));
+            Assert.Single(member.GetCustomAttributes(attributeType, true));
+            Assert.True(member.IsDefined(attributeType, true));
         }
 
         [Fact]
