@@ -18,6 +18,7 @@ namespace BackEnd.Example
 
         public string City { get; set; }
 
+        [Column("visit_count")]
         public int Visits;
     }
 
@@ -54,7 +55,7 @@ namespace BackEnd.Example
                 { "Id", 7 },
                 { "customer_name", "Ada" },
                 { "City", "London" },
-                { "Visits", 3 },
+                { "visit_count", 3 },
             };
             var customer = new Customer();
             foreach (var member in members.Where(member => !IsIgnored(member, IgnoreType.Select)))

@@ -5,7 +5,7 @@ namespace Dapper.Contrib.Extensions
     /// <summary>
     /// The column name to use
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
     public class ColumnAttribute : Attribute
     {
         /// <summary>

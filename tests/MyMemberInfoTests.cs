@@ -20,6 +20,9 @@ namespace BackEnd.Tests
 
         [Description("a note")]
         public string Note;
+
+        [Column("visit_count")]
+        public int Visits;
     }
 
     public class DerivedRow : Row
@@ -29,13 +32,16 @@ namespace BackEnd.Tests
     public class MyMemberInfoTests
     {
         [Fact]
-        public void ColumnOnAPropertyIsFoundThroughTheWrapper()
+        public void ColumnOnAPropertyOrFieldIsFoundThroughTheWrapper()
         {
             var named = new MyMemberInfo { PropertyInfo = typeof(Row).GetProperty("Name") };
+            var namedField = new MyMemberInfo { FieldInfo = typeof(Row).GetField("Visits") };
             var plain = new MyMemberInfo { PropertyInfo = typeof(Row).GetProperty("Cache") };
 
             var column = Assert.IsType<ColumnAttribute>(Assert.Single(named.GetCustomAttributes(typeof(ColumnAttribute), true)));
             Assert.Equal("user_name", column.Name);
+            var fieldColumn = Assert.IsType<ColumnAttribute>(Assert.Single(namedField.GetCustomAttributes(typeof(ColumnAttribute), true)));
+            Assert.Equal("visit_count", fieldColumn.Name);
             Assert.True(named.IsDefined(typeof(ColumnAttribute), true));
             Assert.Empty(plain.GetCustomAttributes(typeof(ColumnAttribute), true));
             Assert.False(plain.IsDefined(typeof(ColumnAttribute), true));
