@@ -36,7 +36,7 @@ namespace Dapper.Contrib.Extensions
         {
 
             // An All setting ignores the member for every operation, whatever is asked.
-            if (this.IgnoreType == Contrib.Extensions.IgnoreType.All)
+            if (this.IgnoreType == IgnoreType.All)
                 return true;
 
             // Asking with All returns true even when the member is ignored for only one operation,
@@ -49,16 +49,16 @@ namespace Dapper.Contrib.Extensions
                 // and Update below follow the same pattern with their own pairs.
                 case IgnoreType.Select:
                 return this.IgnoreType == IgnoreType.Select 
-                    || this.IgnoreType == Contrib.Extensions.IgnoreType.SelectAndInsert
-                    || this.IgnoreType == Contrib.Extensions.IgnoreType.SelectAndUpdate;
+                    || this.IgnoreType == IgnoreType.SelectAndInsert
+                    || this.IgnoreType == IgnoreType.SelectAndUpdate;
                 case IgnoreType.Insert:
                     return this.IgnoreType == IgnoreType.Insert
-                    || this.IgnoreType == Contrib.Extensions.IgnoreType.SelectAndInsert
-                    || this.IgnoreType == Contrib.Extensions.IgnoreType.InsertAndUpdate;
+                    || this.IgnoreType == IgnoreType.SelectAndInsert
+                    || this.IgnoreType == IgnoreType.InsertAndUpdate;
                 case IgnoreType.Update:
                     return this.IgnoreType == IgnoreType.Update
-                    || this.IgnoreType == Contrib.Extensions.IgnoreType.SelectAndUpdate
-                    || this.IgnoreType == Contrib.Extensions.IgnoreType.InsertAndUpdate;
+                    || this.IgnoreType == IgnoreType.SelectAndUpdate
+                    || this.IgnoreType == IgnoreType.InsertAndUpdate;
             }
             return false;
         }
